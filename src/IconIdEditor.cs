@@ -18,7 +18,7 @@ namespace evrilix.ListLabel14
 
     #region dllimports
     [DllImport("cmct14.dll", ExactSpelling = true)] extern static uint CtlGetInternalBitmapCount();
-    [DllImport("cmct14.dll", ExactSpelling = true)] extern static void CtlPaintPushButtonBMP(IntPtr hDC, int nBitmap, int nState, int pRC, [MarshalAs(UnmanagedType.Bool)] bool center);
+    [DllImport("cmct14.dll", ExactSpelling = true)] extern static void CtlPaintPushButtonBMP(IntPtr hDC, int nBitmap, int nState, IntPtr pRC, [MarshalAs(UnmanagedType.Bool)] bool center);
     [DllImport("cmct14.dll", ExactSpelling = true)] extern static void CtlJobOpen();
     [DllImport("cmct14.dll", ExactSpelling = true)] extern static void CtlJobClose();
     #endregion
@@ -120,9 +120,7 @@ namespace evrilix.ListLabel14
       RECT rTest = (RECT)r;
       Marshal.StructureToPtr(rTest, tmp, false);
       CtlJobOpen();
-      // Passing the pointer as int truncates it in a 64-bit process, so this relies on running as
-      // 32-bit.
-      CtlPaintPushButtonBMP(hdc, Convert.ToInt32(iconId), 0, (int)tmp, true);
+      CtlPaintPushButtonBMP(hdc, Convert.ToInt32(iconId), 0, tmp, true);
       // The HDC must be released before any other drawing on this Graphics, which is locked while
       // the handle is held.
       graphics.ReleaseHdc(hdc);

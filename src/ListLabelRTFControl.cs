@@ -9,7 +9,7 @@ namespace evrilix.ListLabel14
   /// <summary>
   /// RTF control
   /// </summary>
-  [System.ComponentModel.Designer(typeof(evrilix.ListLabel14.RTFControlDesigner), typeof(System.ComponentModel.Design.IDesigner)), CLSCompliant(true), Designer(typeof(evrilix.ListLabel14.Design.ListLabelRTFControlDesigner)), Description("A rich text editing control encapsulating the Windows control."), DefaultBindingPropertyAttribute(""), ToolboxBitmap(typeof(resfinder), "listlabel14.ListLabel.bmp"), DesignTimeVisible(true), ToolboxItem(true)]
+  [System.ComponentModel.Designer(typeof(evrilix.ListLabel14.RTFControlDesigner), typeof(System.ComponentModel.Design.IDesigner)), CLSCompliant(true), Description("A rich text editing control encapsulating the Windows control."), DefaultBindingPropertyAttribute(""), ToolboxBitmap(typeof(resfinder), "listlabel14.ListLabel.bmp"), DesignTimeVisible(true), ToolboxItem(true)]
   public class ListLabelRTFControl : System.Windows.Forms.Control
   {
     #region internal variables

@@ -1,0 +1,23 @@
+using System;
+using System.Collections;
+using Xunit;
+
+namespace evrilix.ListLabel14.Tests
+{
+  public class ExpressionEvaluatorTests
+  {
+    [Fact]
+    public void EvaluatesOverDictionaryVariables()
+    {
+      Hashtable variables = new Hashtable();
+      variables["Price"] = 2.5;
+      variables["Qty"] = 4;
+      variables["Name"] = "Ada";
+      using(ExpressionEvaluator evaluator = new ExpressionEvaluator(variables))
+      {
+        Assert.Equal(11.0, evaluator.Evaluate("Price * Qty + 1"));
+        Assert.Equal("Ada!", evaluator.Evaluate("Name + \"!\""));
+      }
+    }
+  }
+}
