@@ -222,7 +222,7 @@ static value_t parse_factor(parser_t *ps)
     if (*ps->p == ')')
       ps->p++;
     else
-      fail(ps, "')' expected at position %d", (int)(ps->p - start) + 1);
+      fail(ps, "')' expected");
   } else if (*ps->p == '-') {
     ps->p++;
     v = parse_factor(ps);

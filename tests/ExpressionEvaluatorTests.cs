@@ -19,5 +19,17 @@ namespace evrilix.ListLabel14.Tests
         Assert.Equal("Ada!", evaluator.Evaluate("Name + \"!\""));
       }
     }
+
+    [Fact]
+    public void BadExpressionThrowsTheEngineMessage()
+    {
+      using(ListLabel ll = new ListLabel())
+      using(ExpressionEvaluator evaluator = new ExpressionEvaluator(ll))
+      {
+        ll.Variables.Add("Qty", 4);
+        Assert.Equal("unknown name 'Missing'", Assert.Throws<ArgumentException>(() => evaluator.Evaluate("Qty + Missing")).Message);
+        Assert.Equal("')' expected", Assert.Throws<ArgumentException>(() => evaluator.Evaluate("(Qty + 1")).Message);
+      }
+    }
   }
 }
