@@ -23,10 +23,10 @@ namespace evrilix.ListLabel14
       System.CodeDom.CodeExpression[] CodeExpressionOptionValue2= new System.CodeDom.CodeExpression[]{
 																																				 new System.CodeDom.CodeArgumentReferenceExpression(key),
 																																				 new System.CodeDom.CodeSnippetExpression(value)                                                        };
-      // The call target is the type-reference text prefix + ".ParentComponent.Core"; with prefix
+      // The call target is the snippet text prefix + ".ParentComponent.Core", written as it is; with prefix
       // "this" it reads this.ParentComponent.Core.LlSetOption(key, value).
       System.CodeDom.CodeMethodInvokeExpression SetOptionExpression2 = new System.CodeDom.CodeMethodInvokeExpression(
-        new System.CodeDom.CodeTypeReferenceExpression(prefix + ".ParentComponent.Core"), "LlSetOption", CodeExpressionOptionValue2);
+        new System.CodeDom.CodeSnippetExpression(prefix + ".ParentComponent.Core"), "LlSetOption", CodeExpressionOptionValue2);
       method.Statements.Add(SetOptionExpression2);
     }
 
