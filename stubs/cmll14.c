@@ -23,7 +23,7 @@ enum { OPEN_EXISTING = 0x01, CREATE_NEW = 0x02, SAVE_CURRENT = 0x20, PLAIN = 0x0
 typedef int (*callback_t)(int message, int param);
 typedef struct { char *name, *content; int type, field; } element_t;
 typedef struct { int used; char *text; } rtf_t;
-typedef struct { int job, includeFields; char *text; } expr_t;
+typedef struct { int includeFields; char *text; } expr_t;
 
 static struct job {
   int used;
@@ -320,7 +320,6 @@ void *LlExprParse(int job, const char *text, int includeFields)
   if (j->error[0])
     return NULL;
   expr_t *e = malloc(sizeof *e);
-  e->job = job;
   e->includeFields = includeFields;
   e->text = dup(text);
   return e;
