@@ -73,19 +73,27 @@ namespace evrilix.ListLabel14
         // object rather than back into the buffer.
         this.m_Initializing = false;
 
+        // A recreated window handle gets a new native object: the old one's text is kept and the
+        // old object deleted.
+        if(this.m_Handle != 0)
+        {
+          this.m_BufferedContent = this.m_ParentComponent.Core.LlRTFGetText(this.m_Handle, LlRTFTextMode.RTF, LlRTFContentMode.Raw);
+          this.m_ParentComponent.Core.LlRTFDeleteObject(this.m_Handle);
+        }
         this.m_Handle = this.m_ParentComponent.Core.LlRTFCreateObject();
         this.Content = this.m_BufferedContent;
 
-        if(this.m_ParentComponent.DataSource != null
-          )
+        if(this.m_ParentComponent.DataSource is System.Data.DataSet
+          || this.m_ParentComponent.DataSource is System.Data.DataTable)
         {
           LlProject projType = this.m_ParentComponent.AutoProjectType;
 
-          // Only DataSet sources are handled; any other DataSource makes the as-cast yield null,
-          // and the Tables access then throws.
+          // Only DataSet and DataTable sources are handled; any other DataSource defines no schema.
           System.Data.DataSet myDataSet = this.m_ParentComponent.DataSource as System.Data.DataSet;
-          // A DataMember that is missing or unknown falls back to the first table.
-          System.Data.DataTable myDataTable = ((this.m_ParentComponent.DataMember != null)
+          // A DataTable is taken as it is; of a DataSet, a DataMember that is missing or unknown
+          // falls back to the first table.
+          System.Data.DataTable myDataTable = (myDataSet == null) ? (System.Data.DataTable)this.m_ParentComponent.DataSource
+                                                 : ((this.m_ParentComponent.DataMember != null)
                                                  && (myDataSet.Tables[this.m_ParentComponent.DataMember] != null))
                                                  ? myDataSet.Tables[this.m_ParentComponent.DataMember]
                                                  : myDataSet.Tables[0];
@@ -108,7 +116,7 @@ namespace evrilix.ListLabel14
               );
           }
         }
-        this.m_ParentComponent.Core.LlRTFEditObject(this.m_Handle, this.Handle, IntPtr.Zero, LlProject.List, false);
+        this.m_ParentComponent.Core.LlRTFEditObject(this.m_Handle, this.Handle, IntPtr.Zero, this.m_ParentComponent.AutoProjectType, false);
       }
       else if(!this.DesignMode)
       {
@@ -187,8 +195,11 @@ namespace evrilix.ListLabel14
     {
      get
       {
-        // This reads the native object directly, so reading before the handle exists uses handle 0
-        // instead of the buffered text.
+        // Until the native object exists, Content is the buffered text.
+        if (this.m_Initializing || this.DesignMode)
+        {
+          return this.m_BufferedContent;
+        }
         return this.m_ParentComponent.Core.LlRTFGetText(this.m_Handle, this.m_TextMode, this.m_ContentMode);
       }
       set

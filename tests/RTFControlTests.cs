@@ -34,6 +34,22 @@ namespace evrilix.ListLabel14.Tests
     }
 
     [Fact]
+    public void ControlDefinesTheColumnsOfADataTable()
+    {
+      DataTable orders = new DataTable("Orders");
+      orders.Columns.Add("Amount", typeof(decimal));
+      using(ListLabel ll = new ListLabel())
+      using(Form form = new Form())
+      {
+        ll.DataSource = orders;
+        form.Controls.Add(new ListLabelRTFControl { ParentComponent = ll });
+        form.Show();
+
+        Assert.Equal(0.0, ll.EvaluateExpression("Orders.Amount + 0", true));
+      }
+    }
+
+    [Fact]
     public void ShowingWithoutParentComponentRaisesNoParentComponentException()
     {
       Exception raised = null;
