@@ -26,8 +26,8 @@ namespace evrilix.ListLabel14
     #region  constructors
     public ExpressionEvaluator()
     {
-      // An evaluator created here owns its own ListLabel, and Dispose does not call RemoveLLXBase
-      // on it.
+      // An evaluator created here owns its own ListLabel, which Dispose disposes instead of
+      // calling RemoveLLXBase on it.
       Ll = new ListLabel();
     }
     public ExpressionEvaluator(ListLabel LL)
@@ -97,6 +97,10 @@ namespace evrilix.ListLabel14
           if (isExistingLL)
           {
             Ll.RemoveLLXBase();
+          }
+          else
+          {
+            Ll.Dispose();
           }
         }
 

@@ -13,6 +13,9 @@ namespace evrilix.ListLabel14.Tests
       variables["Price"] = 2.5;
       variables["Qty"] = 4;
       variables["Name"] = "Ada";
+      // Each evaluator's own ListLabel closes its job, so more evaluators than the engine holds
+      // jobs at once can be used in turn.
+      for(int i = 0; i < 100; i++)
       using(ExpressionEvaluator evaluator = new ExpressionEvaluator(variables))
       {
         Assert.Equal(11.0, evaluator.Evaluate("Price * Qty + 1"));
