@@ -142,6 +142,12 @@ namespace evrilix.ListLabel14
       // removed from the table.
       objectNames.Add(newObjectName, objId);
       }
+      else if(objId != -1)
+      {
+        // An object with an ID is resolved through the table, so a suffixed name is found too; an
+        // ID that is not there keeps the base name.
+        newObjectName = GetObjectNameFromID(ref objectNames, objId) ?? newObjectName;
+      }
 
       return newObjectName.ToString();
     }

@@ -63,7 +63,7 @@ namespace evrilix.ListLabel14.Tests
       Assert.Equal("objListLabelDomObjectBase", ListLabelCodeDomHelper.GetObjectName(first, ref names, true));
       Assert.Equal("objListLabelDomObjectBase2", ListLabelCodeDomHelper.GetObjectName(second, ref names, true));
       Assert.Equal("objText", ListLabelCodeDomHelper.GetObjectName("A.B.Text", ref names, true));
-      Assert.Equal("objListLabelDomObjectBase", ListLabelCodeDomHelper.GetObjectName(second, ref names, false));
+      Assert.Equal("objListLabelDomObjectBase2", ListLabelCodeDomHelper.GetObjectName(second, ref names, false));
       Assert.Equal(-1, ListLabelCodeDomHelper.GetIDfromObjectName(ref names, "objText"));
       Assert.Equal("objListLabelDomObjectBase2", ListLabelCodeDomHelper.GetObjectNameFromID(ref names, 8));
       Assert.Null(ListLabelCodeDomHelper.GetObjectNameFromID(ref names, 9));
