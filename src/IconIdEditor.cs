@@ -59,8 +59,12 @@ namespace evrilix.ListLabel14
       PrepareListBox(control, value);
       editorService.DropDownControl(control);
 
-      // If nothing is selected, SelectedItem is null and null is returned as the new value.
-      value = control.SelectedItem;
+      // If nothing is selected, the value is kept; the list is disposed once the drop-down is closed.
+      if (control.SelectedItem != null)
+      {
+        value = control.SelectedItem;
+      }
+      control.Dispose();
       return value;
     }
 
