@@ -86,8 +86,6 @@ namespace evrilix.ListLabel14
         if(this.m_ParentComponent.DataSource is System.Data.DataSet
           || this.m_ParentComponent.DataSource is System.Data.DataTable)
         {
-          LlProject projType = this.m_ParentComponent.AutoProjectType;
-
           // Only DataSet and DataTable sources are handled; any other DataSource defines no schema.
           System.Data.DataSet myDataSet = this.m_ParentComponent.DataSource as System.Data.DataSet;
           // A DataTable is taken as it is; of a DataSet, a DataMember that is missing or unknown
@@ -103,7 +101,7 @@ namespace evrilix.ListLabel14
           this.m_ParentComponent.Fields.Clear();
           // The non-short-circuit & evaluates both sides; the result is true only for list
           // projects whose master data is not mapped as variables.
-          bool uni = (this.m_ParentComponent.AutoMasterMode != LlAutoMasterMode.AsVariables
+          bool asFields = (this.m_ParentComponent.AutoMasterMode != LlAutoMasterMode.AsVariables
                            & this.m_ParentComponent.AutoProjectType == LlProject.List);
 
           foreach(System.Data.DataColumn myColumn in myDataTable.Columns)
@@ -112,7 +110,7 @@ namespace evrilix.ListLabel14
               (
                myDataTable.TableName + "." + myColumn.ColumnName,
                myColumn.DataType,
-               uni
+               asFields
               );
           }
         }
