@@ -109,7 +109,7 @@ namespace evrilix.ListLabel14
       // The icon area is 18x22 pixels, matching ListMeasureItem; the text starts at x+20, just
       // past it.
       e.Graphics.FillRectangle(SystemBrushes.ButtonFace, new Rectangle(e.Bounds.Left, e.Bounds.Top, 18, 22));
-      DrawCtlIcon((int)e.Index, e.Graphics, new Point(e.Bounds.Left + 1, e.Bounds.Top + 4));
+      DrawCtlIcon(e.Index, e.Graphics, new Point(e.Bounds.Left + 1, e.Bounds.Top + 4));
       e.Graphics.DrawString(e.Index.ToString() , e.Font, Brushes.Black, new PointF(e.Bounds.Left + 20, e.Bounds.Top + 4));
     }
 
@@ -118,18 +118,17 @@ namespace evrilix.ListLabel14
       Rectangle r = new Rectangle(point, new Size(16,15));
       // 16 bytes hold a native RECT, four 32-bit ints, which are passed to the native call by
       // address.
-      IntPtr tmp = Marshal.AllocHGlobal(16);
+      IntPtr nativeRect = Marshal.AllocHGlobal(16);
       IntPtr hdc = graphics.GetHdc();
 
-      RECT rTest = (RECT)r;
-      Marshal.StructureToPtr(rTest, tmp, false);
+      Marshal.StructureToPtr((RECT)r, nativeRect, false);
       CtlJobOpen();
-      CtlPaintPushButtonBMP(hdc, Convert.ToInt32(iconId), 0, tmp, true);
+      CtlPaintPushButtonBMP(hdc, iconId, 0, nativeRect, true);
       // The HDC must be released before any other drawing on this Graphics, which is locked while
       // the handle is held.
       graphics.ReleaseHdc(hdc);
       CtlJobClose();
-      Marshal.FreeHGlobal(tmp);
+      Marshal.FreeHGlobal(nativeRect);
     }
   }
 }
