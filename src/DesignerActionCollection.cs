@@ -20,7 +20,7 @@ namespace evrilix.ListLabel14
 			// The cast throws if a non-DesignerAction was placed in the list through the untyped
 			// IList interface.
 			get { return ((DesignerAction)(this.List[index])); }
-		  set { this.List[index] = (object)value; }
+		  set { this.List[index] = value; }
 		}
 			/// <summary>
 		/// adds an object to the collection.
@@ -38,7 +38,7 @@ namespace evrilix.ListLabel14
 		{
 			// A null array throws here; elements are added one by one, so a failure partway
 			// through leaves the earlier ones added.
-			for (int i = 0; (i < value.Length); i = (i + 1))
+			for (int i = 0; i < value.Length; i++)
 			{
 				this.Add(value[i]);
 			}
@@ -51,7 +51,7 @@ namespace evrilix.ListLabel14
 		public void AddRange(DesignerActionCollection value)
 		{
 			// Passing this same collection never ends, because Count grows with each Add.
-			for (int i = 0; (i < value.Count); i = (i + 1))
+			for (int i = 0; i < value.Count; i++)
 			{
 				this.Add(value[i]);
 			}
@@ -128,7 +128,6 @@ namespace evrilix.ListLabel14
 	  public class DesignerActionEnumerator : IEnumerator
 		{
 			IEnumerator baseEnumerator;
-			IEnumerable temp;
 
 			/// <summary>
 			/// Create the enumerator.
@@ -136,10 +135,9 @@ namespace evrilix.ListLabel14
 			///
 			public DesignerActionEnumerator(DesignerActionCollection mappings)
 			{
-				// Stored so the base enumerator can be taken through IEnumerable, which avoids
-				// calling the new typed GetEnumerator and recursing.
-				this.temp = mappings;
-				this.baseEnumerator = temp.GetEnumerator();
+				// The base enumerator is taken through IEnumerable, which avoids calling the new typed
+				// GetEnumerator and recursing.
+				this.baseEnumerator = ((IEnumerable)mappings).GetEnumerator();
 			}
 
 			/// <summary>
