@@ -81,8 +81,7 @@ namespace evrilix.ListLabel14
     /// <returns>result</returns>
     public Object Evaluate(System.String expression)
     {
-      Object result = Ll.EvaluateExpression(expression, false);
-      return result;
+      return Ll.EvaluateExpression(expression, false);
     }
     #region IDisposable implementation
     /// <summary>
