@@ -23,8 +23,6 @@ namespace evrilix.ListLabel14
       events.Remove("ChangeUICues");
       events.Remove("DoubleClick");
       events.Remove("ContextMenuChanged");
-      // The duplicate Remove is harmless; IDictionary.Remove ignores missing keys.
-      events.Remove("ContextMenuChanged");
       events.Remove("CursorChanged");
       events.Remove("Enter");
       events.Remove("KeyDown");
