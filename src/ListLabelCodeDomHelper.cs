@@ -20,14 +20,14 @@ namespace evrilix.ListLabel14
     internal static void AddOption(CodeMemberMethod method, String prefix, String key, String value)
     {
       /* Add: ... parentcomponent.Core.LlSetOption(key, value);*/
-      System.CodeDom.CodeExpression[] CodeExpressionOptionValue2= new System.CodeDom.CodeExpression[]{
+      System.CodeDom.CodeExpression[] CodeExpressionOptionValue= new System.CodeDom.CodeExpression[]{
 																																				 new System.CodeDom.CodeArgumentReferenceExpression(key),
 																																				 new System.CodeDom.CodeSnippetExpression(value)                                                        };
       // The call target is the snippet text prefix + ".ParentComponent.Core", written as it is; with prefix
       // "this" it reads this.ParentComponent.Core.LlSetOption(key, value).
-      System.CodeDom.CodeMethodInvokeExpression SetOptionExpression2 = new System.CodeDom.CodeMethodInvokeExpression(
-        new System.CodeDom.CodeSnippetExpression(prefix + ".ParentComponent.Core"), "LlSetOption", CodeExpressionOptionValue2);
-      method.Statements.Add(SetOptionExpression2);
+      System.CodeDom.CodeMethodInvokeExpression SetOptionExpression = new System.CodeDom.CodeMethodInvokeExpression(
+        new System.CodeDom.CodeSnippetExpression(prefix + ".ParentComponent.Core"), "LlSetOption", CodeExpressionOptionValue);
+      method.Statements.Add(SetOptionExpression);
     }
 
     /// <summary>
@@ -108,19 +108,15 @@ namespace evrilix.ListLabel14
 	    // others are stored with ID -1.
 	    if(obj is evrilix.ListLabel14.Dom.ListLabelDomItem && obj is evrilix.ListLabel14.Dom.ListLabelDomObjectBase)
       {
-        evrilix.ListLabel14.Dom.ListLabelDomObjectBase itemTemp = (evrilix.ListLabel14.Dom.ListLabelDomObjectBase)obj;
-        if(itemTemp != null)
-        {
-          objId = itemTemp.Id;
-        }
+        objId = ((evrilix.ListLabel14.Dom.ListLabelDomObjectBase)obj).Id;
       }
 
-      Object objFullName = obj.ToString();
+      string objFullName = obj.ToString();
       // LastIndexOf returns -1 when there is no dot, so startIndex becomes 0 and the whole string
       // is kept; "A.B.Text" becomes "objText".
-      int startIndex = objFullName.ToString().LastIndexOf(".") + 1;
-      Object newObjectName = "obj" + objFullName.ToString().Substring(startIndex, objFullName.ToString().Length - startIndex);
-      if(CreateNewObjectName == true)
+      int startIndex = objFullName.LastIndexOf(".") + 1;
+      string newObjectName = "obj" + objFullName.Substring(startIndex, objFullName.Length - startIndex);
+      if(CreateNewObjectName)
       {
 	      // The suffix is 1 plus the number of keys that contain the base name. With "objText" and
 	      // "objText2" present, the new name is "objText3".
@@ -131,7 +127,7 @@ namespace evrilix.ListLabel14
           {
             // This is a substring test, so "objTextBox" also counts toward the suffix of
             // "objText".
-            if(de.Key.ToString().IndexOf(newObjectName.ToString()) != -1)
+            if(de.Key.ToString().IndexOf(newObjectName) != -1)
             {
               i++;
             }
@@ -146,10 +142,10 @@ namespace evrilix.ListLabel14
       {
         // An object with an ID is resolved through the table, so a suffixed name is found too; an
         // ID that is not there keeps the base name.
-        newObjectName = GetObjectNameFromID(ref objectNames, objId) ?? newObjectName;
+        newObjectName = (GetObjectNameFromID(ref objectNames, objId) ?? newObjectName).ToString();
       }
 
-      return newObjectName.ToString();
+      return newObjectName;
     }
     /// <summary>
     /// Adds an assignment of the given value to the property of the named object
@@ -186,7 +182,7 @@ namespace evrilix.ListLabel14
       }
 
       string propertyName = p.Name;
-      CodePropertyReferenceExpression CodePropertyRef = new CodePropertyReferenceExpression(new CodeVariableReferenceExpression(objectname.ToString()), propertyName);
+      CodePropertyReferenceExpression CodePropertyRef = new CodePropertyReferenceExpression(new CodeVariableReferenceExpression(objectname), propertyName);
       CodeAssignStatement AssignStatement = null;
 
 
@@ -194,23 +190,23 @@ namespace evrilix.ListLabel14
       // for enums.
       if(value.GetType().BaseType.FullName == "System.Enum")
       {
-        System.CodeDom.CodeExpression aftcEnumValue = null;
-        System.CodeDom.CodeExpression aftcEnum = null;
+        System.CodeDom.CodeExpression enumMember = null;
+        System.CodeDom.CodeExpression enumExpression = null;
         // A flags enum's ToString gives "A, B", which becomes Type.A | Type.B; each part is
         // trimmed to drop the space after the comma.
-        foreach(string subValueUntrimmed in value.ToString().Split((",").ToCharArray() ) )
+        foreach(string subValueUntrimmed in value.ToString().Split(','))
         {
-          aftcEnumValue = new CodeFieldReferenceExpression(new CodeTypeReferenceExpression(value.GetType().FullName), subValueUntrimmed.Trim());
-          if(aftcEnum == null)
+          enumMember = new CodeFieldReferenceExpression(new CodeTypeReferenceExpression(value.GetType().FullName), subValueUntrimmed.Trim());
+          if(enumExpression == null)
           {
-            aftcEnum = aftcEnumValue;
+            enumExpression = enumMember;
           }
           else
           {
-            aftcEnum =  new CodeBinaryOperatorExpression(aftcEnum, CodeBinaryOperatorType.BitwiseOr, aftcEnumValue);
+            enumExpression =  new CodeBinaryOperatorExpression(enumExpression, CodeBinaryOperatorType.BitwiseOr, enumMember);
           }
         }
-        AssignStatement = new CodeAssignStatement(CodePropertyRef, aftcEnum);
+        AssignStatement = new CodeAssignStatement(CodePropertyRef, enumExpression);
       }
       else if(p.PropertyType.FullName == "System.Drawing.Color")
       {
