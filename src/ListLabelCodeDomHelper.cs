@@ -229,20 +229,20 @@ namespace evrilix.ListLabel14
     /// Adds an assignment of one expression to another
     /// </summary>
     /// <param name="mtd">method the assignment is added to</param>
-    /// <param name="right">target of the assignment</param>
-    /// <param name="left">value to assign</param>
+    /// <param name="left">target of the assignment</param>
+    /// <param name="right">value to assign</param>
     /// <returns>true if the assignment was added</returns>
-    internal static bool WriteValue(CodeMemberMethod mtd, CodeExpression right, CodeExpression left)
+    internal static bool WriteValue(CodeMemberMethod mtd, CodeExpression left, CodeExpression right)
     {
-      if(right == null)
-      {
-        return false;
-      }
       if(left == null)
       {
         return false;
       }
-      CodeAssignStatement AssignStatement = new CodeAssignStatement(right, left);
+      if(right == null)
+      {
+        return false;
+      }
+      CodeAssignStatement AssignStatement = new CodeAssignStatement(left, right);
       mtd.Statements.Add(AssignStatement);
       return true;
     }
